@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the number of child icons equal to a ball count.
+/// </summary>
+public class BallsIndicatorScript : MonoBehaviour {
+    public Object BallPrefab;
+
+	public void SetBalls(int number)
+    {
+        int diff = transform.childCount - number;
+        if(diff > 0)
+        {
+            // Removes the first diff children; Destroy is deferred, so childCount only drops next
+            // frame.
+            for(int i = 0; i < diff; i++)
+                Destroy(transform.GetChild(i).gameObject);
+        }
+        else if(diff < 0)
+        {
+            for(int i = 0; i < Mathf.Abs(diff); i++)
+            {
+                GameObject obj = Instantiate(BallPrefab) as GameObject;
+                obj.transform.SetParent(transform, false);
+            }
+        }
+    }
+}
