@@ -34,7 +34,7 @@ public static class Field
         menu.ResultText = menu.EndPanel.AddComponent<Text>();
     }
 
-    /// Flicks until the end panel shows, or 100 times, printing what the screen shows after each flick.
+    // Flicks until the end panel shows, or 100 times, printing what the screen shows after each flick.
     public static void Play(float[] flicks)
     {
         GameManagerScript manager = GameManagerScript.Instance;
@@ -47,8 +47,8 @@ public static class Field
         System.Console.WriteLine(GameMenu.Instance.ResultText.text);
     }
 
-    /// Drags the newest ball toward the other side by the given distance a frame, releases it, and runs
-    /// frames until the balls rest and the hands are gone.
+    // Drags the newest ball toward the other side by the given distance a frame, releases it, and runs
+    // frames until the balls rest and the hands are gone.
     public static void Flick(float step)
     {
         BallScript ball = Object.FindObjectsOfType<BallScript>().Last();

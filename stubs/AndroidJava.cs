@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public void Call(string method, params object[] args) => Call<object>(method, args);
 
-        /// A class's target is its Type, whose methods are called statically.
+        // A class's target is its Type, whose methods are called statically.
         public T Call<T>(string method, params object[] args)
         {
             Type type = _target as Type ?? _target.GetType();

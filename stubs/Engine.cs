@@ -203,7 +203,7 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force * (1 / mass);
     }
 
-    /// A box of the given size centred on its transform.
+    // A box of the given size centred on its transform.
     public class Collider2D : Behaviour
     {
         public Vector2 size = new(1, 1);
@@ -219,7 +219,7 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    /// An orthographic camera on a 1000 by 1000 pixel screen, 100 pixels to a world unit.
+    // An orthographic camera on a 1000 by 1000 pixel screen, 100 pixels to a world unit.
     public class Camera : Behaviour
     {
         static readonly Vector3 ScreenCentre = new(500, 500);
@@ -231,7 +231,7 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 point) => (point - transform.position) * 100 + ScreenCentre;
     }
 
-    /// The player loop: Frame() runs one frame; a caller sets Input.mousePosition and MouseHeld.
+    // The player loop: Frame() runs one frame; a caller sets Input.mousePosition and MouseHeld.
     public static class Player
     {
         const float SleepSpeed = 0.01f;
