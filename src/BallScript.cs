@@ -93,8 +93,9 @@ public class BallScript : MonoBehaviour {
     private void Release()
     {
         // The flick impulse is the last per-frame drag delta scaled by 200, e.g. a 0.05 unit move
-        // gives an impulse of 10.
+        // gives an impulse of 10; it is spent, so a zone entered after mouse-up adds nothing.
         _rig.AddForce(_distanceDelta * 200, ForceMode2D.Impulse);
+        _distanceDelta = Vector2.zero;
     }
 
     private void OnBallStoped()

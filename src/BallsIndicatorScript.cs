@@ -11,10 +11,14 @@ public class BallsIndicatorScript : MonoBehaviour {
         int diff = transform.childCount - number;
         if(diff > 0)
         {
-            // Removes the first diff children; Destroy is deferred, so childCount only drops next
-            // frame.
+            // Removes the first diff children, unparented first: Destroy is deferred, and childCount
+            // must drop at once for another call in the same frame.
             for(int i = 0; i < diff; i++)
-                Destroy(transform.GetChild(i).gameObject);
+            {
+                Transform child = transform.GetChild(0);
+                child.SetParent(null, false);
+                Destroy(child.gameObject);
+            }
         }
         else if(diff < 0)
         {

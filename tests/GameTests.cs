@@ -35,7 +35,7 @@ public class GameTests
             Assert.Equal(count, panel.transform.childCount);
         }
         panel.SetBalls(1);
-        Assert.Equal(5, panel.transform.childCount);
+        Assert.Equal(1, panel.transform.childCount);
     }
 
     [Fact]
@@ -84,7 +84,7 @@ public class GameTests
     }
 
     [Fact]
-    public void DragFollowsThePointerInTheOwnNearZoneButNotWhilePaused()
+    public void DragFollowsThePointerInTheOwnNearZoneButNotWhilePausedAndFlicksOnce()
     {
         Scene(0, 0);
         Transform ball = Newest().transform;
@@ -98,5 +98,11 @@ public class GameTests
         Field.Point(start, true);
         Field.Point(target, true);
         Assert.Equal(target.y, ball.position.y, 3);
+        // Released in its own near zone, the ball flies through the next zones on that one impulse.
+        Field.Point(target, false);
+        Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
+        float speed = body.velocity.magnitude;
+        for (int frame = 0; frame < 20; frame++, Player.Frame())
+            Assert.InRange(body.velocity.magnitude, 0, speed);
     }
 }
