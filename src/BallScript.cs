@@ -4,7 +4,7 @@ using UnityEngine;
 public class BallScript : MonoBehaviour {
     private const float DragCoef = 1;
     private BallState _curState;
-    private int _kostilCounter;
+    private int _stillFrameCount;
     private bool _isStay = true;
 
     public int BallIndex;
@@ -71,10 +71,10 @@ public class BallScript : MonoBehaviour {
         // release still flicks; after 15 still frames it drops to zero.
         if ((Vector2)_trns.position == _lastPosition)
         {
-            _kostilCounter++;
-            if (_kostilCounter >= 15)
+            _stillFrameCount++;
+            if (_stillFrameCount >= 15)
             {
-                _kostilCounter = 0;
+                _stillFrameCount = 0;
                 _distanceDelta = (Vector2)_trns.position - _lastPosition;
             }
         }
